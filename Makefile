@@ -5,9 +5,9 @@ DEST = $(or $(XDG_DATA_HOME),$(HOME)/.local/share)/Drarazo/CampusOne
 export MONO_IOMAP = all
 
 all: bin/CampusOne.exe bin/CampusUninstaller.exe
-bin/CampusOne.exe: 001_part/src/CampusLauncher.cs
+bin/CampusOne.exe: src/CampusLauncher.cs
 	mkdir -p bin && $(MCS) -out:$@ $<
-bin/CampusUninstaller.exe: 002_part/src/CampusUninstaller.cs
+bin/CampusUninstaller.exe: src/CampusUninstaller.cs
 	mkdir -p bin && $(MCS) -out:$@ $<
 
 # php.exe is a copy of Debian's php, not a link, so that the uninstaller finds the server by name
